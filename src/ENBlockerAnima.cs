@@ -1,0 +1,8 @@
+ /// <summary>
+ /// Animation kinds used for blockers.
+ /// </summary>
+ public enum ENBlockerAnima
+ {
+     enReset,
+     enTips,
+ }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Register and UpdatePlayerPrefs handle only this member.
+/// </summary>
+public enum ENPlayerPrefs
+{
+    enInt,
+}

@@ -1,0 +1,12 @@
+ /// <summary>
+ /// The sound index starts at zero.
+ /// </summary>
+ public enum ENSound
+ {
+     enDestroy=0,
+     enGood,
+     enAwesome,
+     enCool,
+     enAmazing,
+
+ }

@@ -1,0 +1,9 @@
+/// <summary>
+/// The top-level states of the game.
+/// </summary>
+public enum ENState
+{
+    none,
+    enLoading,
+    enGamePlay,
+}

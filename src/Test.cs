@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty MonoBehaviour with no behaviour of its own.
+/// </summary>
+public class Test : MonoBehaviour
+{
+
+   
+}

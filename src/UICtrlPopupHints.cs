@@ -1,0 +1,89 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Shows one hint per destroy event; the hint's enum value indexes into Hints.
+/// </summary>
+public class UICtrlPopupHints : MonoBehaviour
+{
+    public GameObject GameSuccess;
+    public GameObject[] Hints;
+
+    public Animation Animation;
+    private const string ANIMA_NAME = "Anim_PopupHints";
+
+    /// <summary>
+    /// 当前显示的Hint;
+    /// </summary>
+    private GameObject m_CurShow;
+
+    WaitForSeconds m_WaitTime = new WaitForSeconds(1.25f);
+
+    void Awake()
+    {
+        EventDispatcher.AddListener(GlobalEventsName.Events_ShowHint, this, "ShowHint");
+        for (int i = 0; i < Hints.Length; i++)
+        {
+            Hints[i].SetActive(false);
+        }
+        GameSuccess.SetActive(false);
+    }
+
+    public void ShowHint(ENDestroyHints hint)
+    {
+        // Any hint still showing is cut off and its animation rewound, so a new hint always starts
+        // from a clean state.
+        if (m_CurShow != null && m_CurShow.activeSelf)
+        {
+            Animation.Stop();
+            Animation.Rewind();
+
+            m_CurShow.SetActive(false);
+
+            if (GameSuccess.activeSelf)
+            {
+                GameSuccess.SetActive(false);
+            }
+            m_CurShow = null;
+        }
+
+        int index = (int)hint;
+        // An enum value beyond the Hints array length is ignored after the current hint has been
+        // cleared. Negative values are not guarded.
+        if (index < Hints.Length)
+        {
+            m_CurShow = Hints[index];
+            m_CurShow.SetActive(true);
+
+            if (hint == ENDestroyHints.enGameSuccess)
+            {
+                GameSuccess.SetActive(true);
+            }
+            Animation.Play(ANIMA_NAME);
+        }
+    }
+
+    /// <summary>
+    /// Nothing in this class starts this coroutine. Hints stay visible until the next ShowHint
+    /// call.
+    /// </summary>
+    IEnumerator CloseHint()
+    {
+        yield return m_WaitTime;
+        if (m_CurShow != null)
+        {
+            m_CurShow.SetActive(false);
+            if (GameSuccess.activeSelf)
+            {
+                GameSuccess.SetActive(false);
+            }
+
+            m_CurShow = null;
+        }
+    }
+
+    private void OnDestroy()
+    {
+        EventDispatcher.RemoveListener(GlobalEventsName.Events_ShowHint, this, "ShowHint");
+    }
+}
