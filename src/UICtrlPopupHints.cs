@@ -60,12 +60,14 @@ public class UICtrlPopupHints : MonoBehaviour
                 GameSuccess.SetActive(true);
             }
             Animation.Play(ANIMA_NAME);
+            StopAllCoroutines();
+            StartCoroutine(CloseHint());
         }
     }
 
     /// <summary>
-    /// Nothing in this class starts this coroutine. Hints stay visible until the next ShowHint
-    /// call.
+    /// ShowHint starts this coroutine for each hint it shows, after stopping the one an older hint
+    /// started, so each hint hides m_WaitTime after it shows.
     /// </summary>
     IEnumerator CloseHint()
     {
