@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -26,5 +27,17 @@ public class TableTests
         Assert.Equal(10, table.LookUpBlockerID(1, 0));
         Assert.Equal(29, table.LookUpBlockerID(2, 9));
         Assert.Equal(0, table.LookUpBlockerID(3, 0));
+    }
+
+    [Fact]
+    public void TheTwentyTablesLoadAsDistinctMapsRowByRow()
+    {
+        using (GameRun run = new GameRun())
+        {
+            ResourceManager resources = ResourceManager.Instance;
+            Assert.Equal(20, resources.LevelDatas.Count);
+            Assert.Equal(20, resources.LevelDatas.Select(level => string.Concat(level.TiledDatas)).Distinct().Count());
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 1, 2, 3, 4, 5, 3 }, resources.LevelDatas[0].TiledDatas.Take(11));
+        }
     }
 }
