@@ -466,17 +466,13 @@ namespace UnityEngine
 
         /// <summary>
         /// True when what it yielded is over: a later frame for null, the game time for
-        /// WaitForSeconds, isDone for an AsyncOperation, the end of another coroutine.
+        /// WaitForSeconds, isDone for an AsyncOperation.
         /// </summary>
         internal bool IsReady()
         {
             if (m_Wait is AsyncOperation operation)
             {
                 return operation.isDone;
-            }
-            if (m_Wait is Coroutine other)
-            {
-                return other.m_Done;
             }
             return Engine.s_FrameCount > m_Frame && Time.time >= m_ResumeAt;
         }

@@ -39,11 +39,6 @@ namespace UnityEngine
         {
             return new Vector3(v.x, v.y, 0);
         }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")";
-        }
     }
 
     public struct Vector3
@@ -108,11 +103,6 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d)
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")";
         }
     }
 

@@ -138,11 +138,8 @@ namespace UnityEngine.Networking
 
     public class DownloadHandler
     {
-        public byte[] data { get; private set; }
-
         internal virtual void Receive(byte[] bytes)
         {
-            data = bytes;
         }
     }
 
@@ -161,7 +158,6 @@ namespace UnityEngine.Networking
 
         internal override void Receive(byte[] bytes)
         {
-            base.Receive(bytes);
             if (bytes.Length >= 24 && bytes.AsSpan(0, 8).SequenceEqual(s_Signature))
             {
                 texture = new Texture2D(BigEndian(bytes, 16), BigEndian(bytes, 20));
