@@ -102,7 +102,6 @@ namespace UnityEngine
         /// </summary>
         public float normalizedTime
         {
-            get { return m_Animation.Elapsed(name); }
             set { m_Animation.Seek(name, value); }
         }
     }
@@ -161,12 +160,6 @@ namespace UnityEngine
         public void Rewind()
         {
             m_StartTime = Time.time;
-        }
-
-        internal float Elapsed(string name)
-        {
-            float length = m_Clips[name].length;
-            return name == m_Playing && length > 0 ? (Time.time - m_StartTime) / length : 0f;
         }
 
         internal void Seek(string name, float normalizedTime)
