@@ -105,6 +105,9 @@ public class EventDispatcher
 
         if (m_events.TryGetValue(eventName, out list))
         {
+            // The loop runs over a copy, so a listener that removes itself does not make the next
+            // one be skipped.
+            list = new List<EventData>(list);
             for (int i = 0; i < list.Count; ++i)
             {
                 EventData data = list[i];
@@ -114,7 +117,7 @@ public class EventDispatcher
                 }
                 catch (System.Exception e)
                 {
-                    Debug.LogError("EventDispatcher Notify error: event=" + data.callback.DeclaringType.FullName + ":" + data.funName + "\n" + e.ToString());
+                    Debug.LogError("EventDispatcher Notify error: event=" + data.obj.GetType().FullName + ":" + data.funName + "\n" + e.ToString());
                 }
             }
         }

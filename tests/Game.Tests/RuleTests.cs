@@ -144,23 +144,34 @@ public class RuleTests
         {
             throw new InvalidOperationException("listener failed");
         }
+
+        public void Leave()
+        {
+            Calls++;
+            EventDispatcher.RemoveListener("Test_Event", this, "Leave");
+        }
     }
 
     [Fact]
-    public void EventDispatcherRefusesARepeatedAddAndGoesOnPastAListenerThatThrows()
+    public void EventDispatcherRefusesARepeatedAddAndGoesOnPastAListenerThatThrowsIsMissingOrLeaves()
     {
         using (GameRun run = new GameRun())
         {
             Listener first = new Listener();
             Listener failing = new Listener();
+            Listener leaving = new Listener();
             Listener last = new Listener();
             EventDispatcher.AddListener("Test_Event", first, "Count");
             EventDispatcher.AddListener("Test_Event", first, "Count");
             EventDispatcher.AddListener("Test_Event", failing, "Throw");
+            EventDispatcher.AddListener("Test_Event", failing, "Missing");
+            EventDispatcher.AddListener("Test_Event", leaving, "Leave");
             EventDispatcher.AddListener("Test_Event", last, "Count");
             EventDispatcher.Notify("Test_Event");
-            Assert.Equal(1, first.Calls);
-            Assert.Equal(1, last.Calls);
+            EventDispatcher.Notify("Test_Event");
+            Assert.Equal(2, first.Calls);
+            Assert.Equal(1, leaving.Calls);
+            Assert.Equal(2, last.Calls);
             Assert.Contains("repeat add same function:Count", run.Log);
             Assert.Contains("listener failed", run.Log);
         }
