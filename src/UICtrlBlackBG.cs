@@ -35,6 +35,8 @@ public class UICtrlBlackBG : MonoBehaviour
     public void OnShowGuide(Blocker blocker)
     {
         m_Begin = true;
+        // A close fade still running from the last guide must not hide this one.
+        m_TimerSwitch = false;
         Root.SetActive(true);
         var target = blocker.Position;
         SircleAni.gameObject.transform.position = target;

@@ -531,6 +531,9 @@ public class UICtrlGame : MonoBehaviour
 
             User.Instance.GuideType = ENGuideType.enNewuerWelfare;
 
+            // A close timer still running from the last guide must not hide this one.
+            m_timerSwitch = false;
+
             //新手教程根节点开链接
             NewuserWelfareGuideRoot_obj.SetActive(true);
 
@@ -553,6 +556,7 @@ public class UICtrlGame : MonoBehaviour
         {
             User.Instance.GuideType = ENGuideType.enNewuerWelfare;
 
+            m_tasktimerSwitch = false;
             NewuerWelfareTaskRoot_obj.SetActive(true);
 
             int length = User.Instance.NewUserWelfarData.tip_msg.Length;

@@ -330,6 +330,15 @@ public class JobTests
             Assert.Contains("android: onClickCashRedPacket()", run.Since(mark));
             Assert.Null(run.Ui("Guide"));
             Assert.Null(run.Ui("BlackImg"));
+
+            // A guide shown while the last one's overlay still fades out keeps its overlay.
+            run.Send("OnShowCashRedPacketPropEvent", "{\"is_need_guide\":true}");
+            packet = string.Concat(run.Board()).IndexOf('R');
+            run.Tap(packet / 10, packet % 10);
+            run.Wait(0.2f);
+            run.Send("OnShowCashRedPacketPropEvent", "{\"is_need_guide\":true}");
+            run.Wait(1);
+            Assert.NotNull(run.Ui("BlackImg"));
         }
         using (GameRun run = new GameRun())
         {
@@ -378,6 +387,11 @@ public class JobTests
             Assert.Contains("\"12\"", run.Ui("NewuserWelfareNum_txt"));
             Assert.Contains("\"Clear 5\"", run.Ui("NewuserWelfareTargetTips_txt"));
             Assert.NotNull(run.Ui("NewuerWelfareCanReceiveRoot_obj"));
+            run.Tap(9, 4);
+            run.Wait(0.1f);
+            run.Send("OnShowOrRefreshNewUserWelfareEvent", welfare);
+            run.Wait(1);
+            Assert.NotNull(run.Ui("NewuerWelfareTaskRoot_obj"));
 
             run.Send("OnShowOrRefreshNewUserWelfareEvent", welfare.Replace("\"is_need_guide\":false", "\"is_need_guide\":true"));
             Assert.NotNull(run.Ui("NewuserWelfareGuideRoot_obj"));
@@ -388,6 +402,14 @@ public class JobTests
             Assert.DoesNotContain("onClickDisappear", run.Since(mark));
             Assert.Null(run.Ui("NewuserWelfareGuideRoot_obj"));
             Assert.Null(run.Ui("NewuserWelfareBG_obj"));
+
+            run.Send("OnShowOrRefreshNewUserWelfareEvent", welfare.Replace("\"is_need_guide\":false", "\"is_need_guide\":true"));
+            run.Tap(9, 4);
+            run.Wait(0.1f);
+            run.Send("OnShowOrRefreshNewUserWelfareEvent", welfare.Replace("\"is_need_guide\":false", "\"is_need_guide\":true"));
+            run.Wait(1);
+            Assert.NotNull(run.Ui("NewuserWelfareGuideRoot_obj"));
+            Assert.NotNull(run.Ui("NewuserWelfareBG_obj"));
 
             run.Send("OnShowOrRefreshNewUserWelfareEvent", welfare.Replace("\"is_need_guide\":false", "\"is_need_guide\":true"));
             run.Send("OnRemoveNewUserWelfareEvent");
