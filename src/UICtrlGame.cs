@@ -302,11 +302,11 @@ public class UICtrlGame : MonoBehaviour
             // Root is inactive.
             InterceptableEnumerator i_iEnumerator = new InterceptableEnumerator(DownLoadHeadIcon(User.Instance.GameStatusData.head_image_url));
 
-            // If the download throws, the whole status refresh runs again. That repeats the
-            // download attempt for as long as the URL is set and no icon has been stored.
+            // If the download throws, it is logged and the icon stays empty; the next status
+            // refresh tries again, since no icon has been stored.
             i_iEnumerator.RegisterCatchBlock((e) =>
             {
-                OnGetGameStatus();
+                Debug.Log("DownLoadHeadIcon error: " + e.ToString());
             });
             AppFacade.Instance.StartCoroutine(i_iEnumerator);
         }
@@ -339,6 +339,7 @@ public class UICtrlGame : MonoBehaviour
 
             HeadImg.texture = m_curUserHeadIcon;
         }
+        request.Dispose();
     }
 
     public void OnQuitGame()
@@ -399,8 +400,7 @@ public class UICtrlGame : MonoBehaviour
     }
 
 	 /// <summary>
-	 /// Both timers advance by fixedDeltaTime per rendered frame rather than by real frame time, so
-	 /// the actual wait depends on the frame rate.
+	 /// Both timers advance by the frame's time, so each closes once its clip's length has passed.
 	 /// </summary>
 	 public void Update()
 	{
@@ -420,7 +420,7 @@ public class UICtrlGame : MonoBehaviour
                 m_timerSwitch = false;
             }
 
-            m_timer += Time.fixedDeltaTime;
+            m_timer += Time.deltaTime;
         }
 
         if (m_tasktimerSwitch)
@@ -434,7 +434,7 @@ public class UICtrlGame : MonoBehaviour
                 m_tasktimerSwitch = false;
             }
 
-            m_tasktimer += Time.fixedDeltaTime;
+            m_tasktimer += Time.deltaTime;
         }
     }
 

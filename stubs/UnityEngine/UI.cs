@@ -97,7 +97,7 @@ namespace UnityEngine.Networking
     /// <summary>
     /// A GET of url, done when SendWebRequest is called; the operation it returns is done.
     /// </summary>
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         private readonly string m_Url;
 
@@ -129,6 +129,13 @@ namespace UnityEngine.Networking
                 isNetworkError = true;
             }
             return new UnityWebRequestAsyncOperation { isDone = true };
+        }
+
+        /// <summary>
+        /// Holds nothing to free: the GET has ended when SendWebRequest returns.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 
