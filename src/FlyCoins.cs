@@ -70,8 +70,8 @@ public class FlyCoins : MonoBehaviour
                 EndPos = m_FlyEnd,
                 WaitFly = waitFly,
                 CallBack = ()=>{
-                    // On arrival the coin is set active again.
-                    obj.SetActive(true);
+                    // On arrival the coin is hidden; InitAnimation shows it again.
+                    obj.SetActive(false);
                 }
             });
         }
