@@ -205,9 +205,8 @@ public class AppFacade
         FlyCoins flyCoins = obj.GetComponent<FlyCoins>();
         obj.SetActive(true);
         obj.transform.position = LevelManager.Instance.FlyCoinStart;
-        // Icon 7 comes from the icon table; the coins fly from the level's start point to its end
-        // point.
-        flyCoins.InitAnimation(7, LevelManager.Instance.FlyCoinEnd);
+        // The coins fly from the level's start point to its end point.
+        flyCoins.InitAnimation((int)ENIconId.enCoin, LevelManager.Instance.FlyCoinEnd);
 
         StartCoroutine(WaitNext());
     }

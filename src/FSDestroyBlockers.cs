@@ -56,8 +56,8 @@ public class FSDestroyBlockers : FSBase
             FlyAnimation flyAnimation = item.GetComponent<FlyAnimation>();
             item.transform.position = m_DestroyTileds[i].Position;
             item.SetActive(true);
-            // Icon 6; each flight starts 0.08 s after the one before it, beginning at 0.15 s.
-            flyAnimation.InitAnimation(6, new CollectData(){
+            // Each flight starts 0.08 s after the one before it, beginning at 0.15 s.
+            flyAnimation.InitAnimation((int)ENIconId.enScore, new CollectData(){
                 StartPos = m_DestroyTileds[i].Position, 
                 EndPos = LevelManager.Instance.FlyEnd, 
                 WaitFly = 0.15f + i * 0.08f, 

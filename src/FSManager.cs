@@ -133,7 +133,7 @@ Debug.LogError("not new FSManager");
     {
         Recycle(m_CurState);
         m_CurState = null;
-        if ((int)m_FinishStateType != 0 && m_FinishStateType != FSStateType.FSFinish)
+        if (m_FinishStateType != FSStateType.none && m_FinishStateType != FSStateType.FSFinish)
         {
             SwitchFinishState();
             return;

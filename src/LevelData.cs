@@ -3,7 +3,7 @@ using UnityEngine;
 public class LevelData
 {
     public int TargetCore;
-    public int[] TiledDatas = new int[100];
+    public int[] TiledDatas = new int[TiledMap.ROWS * TiledMap.COLS];
 
     /// <summary>
     /// An out-of-range index is logged and tile 0 is returned instead, so a bad index never throws.

@@ -758,25 +758,24 @@ public class LevelManager
         FlyCoins flyCoin = ob.GetComponent<FlyCoins>();
         ob.SetActive(true);
         ob.transform.position = m_FlyCoinStart;
-        // 7 and 8 are the animation IDs passed to FlyCoins for coins and red packets. Any other
-        // type falls back to the coin animation and target.
-        int anim = 7;
-        Vector3 v = m_FlyCoinEnd;
+        // Any other type falls back to the coin icon and target.
+        int iconId = (int)ENIconId.enCoin;
+        Vector3 end = m_FlyCoinEnd;
 
         switch (type)
         {
             case ENCollectType.enCoin:
-                anim = 7;
-                v = m_FlyCoinEnd;
+                iconId = (int)ENIconId.enCoin;
+                end = m_FlyCoinEnd;
                 break;
             case ENCollectType.enRedPacket:
-                anim = 8;
-                v = m_FlyRedPacketEnd;
+                iconId = (int)ENIconId.enRedPacket;
+                end = m_FlyRedPacketEnd;
                 break;
             default:
                 break;
         }
         Debug.Log("OnReceiveCollectAnim:" + type);
-        flyCoin.InitAnimation(anim, v);
+        flyCoin.InitAnimation(iconId, end);
     }
 }

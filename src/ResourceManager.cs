@@ -86,11 +86,11 @@ public class ResourceManager
 
                     // Each map is a 10x10 grid stored row-major, so index = row*10 + col, and
                     // (2,3) is 23. Table row IDs start at 1, hence row+1.
-                    for (int row = 0; row < 10; row++)
+                    for (int row = 0; row < TiledMap.ROWS; row++)
                     {
-                        for (int col = 0; col < 10; col++)
+                        for (int col = 0; col < TiledMap.COLS; col++)
                         {
-                            int index = row * 10 + col;
+                            int index = row * TiledMap.COLS + col;
                             data.TiledDatas[index] = levelDataTable.LookUpBlockerID(row+1, col);
                         }
                     }

@@ -55,7 +55,7 @@ public class TiledMap
 
         if (m_TiledArray == null)
         {
-            m_TiledArray = new Tiled[100];
+            m_TiledArray = new Tiled[ROWS * COLS];
         }
 
         var guid = 0;
@@ -63,9 +63,8 @@ public class TiledMap
         {
             for (var col = 0; col < COLS; col++)
             {
-                // Row-major index: row 2, col 3 gives guid 23. It multiplies by ROWS and is only
-                // correct because ROWS equals COLS.
-                guid = row * ROWS + col;
+                // Row-major index: row 2, col 3 gives guid 23.
+                guid = row * COLS + col;
                 // Tiles are created once; on later calls only their data and blocker are rebuilt.
                 if (m_TiledArray[guid] == null)
                 {
@@ -98,7 +97,7 @@ public class TiledMap
             return null;
         }
 
-        return m_TiledArray[row * ROWS + col];
+        return m_TiledArray[row * COLS + col];
     }
 
     /// <summary>
