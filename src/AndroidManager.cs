@@ -102,9 +102,7 @@ public static class AndroidManager
     /// <returns></returns>
     public static int GetTopOffsetValue()
     {
-        int offset = 0;
-        offset = PluginClass.CallStatic<int>("getTopOffsetValue");
-        return offset;
+        return PluginClass.CallStatic<int>("getTopOffsetValue");
     }
     /// <summary>
     /// 游戏重新开始弹窗通知

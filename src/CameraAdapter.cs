@@ -15,7 +15,7 @@ public class CameraAdapter : MonoBehaviour
         float screenWidth = Screen.width;
         float screenHeight = Screen.height;
 
-        float select_ratio = screenWidth * 1f / screenHeight;
+        float select_ratio = screenWidth / screenHeight;
         if (MapCamera.orthographicSize * 2 * select_ratio < BaseWidth)
         {
             float orthographicSize = MapCamera.orthographicSize;

@@ -73,7 +73,6 @@ public class EventDispatcher
 
         if (m_events.TryGetValue(eventName, out list))
         {
-            bool has = false;
             for (int i = 0; i < list.Count; ++i)
             {
                 if (list[i].obj == obj && list[i].funName == funName)
@@ -83,11 +82,7 @@ public class EventDispatcher
                 }
             }
 
-            if (!has)
-            {
-                Debug.LogError("EventDispatcher RemoveListener error: not has add listen even:" + funName + " in " + obj.ToString());
-                return;
-            }
+            Debug.LogError("EventDispatcher RemoveListener error: not has add listen even:" + funName + " in " + obj.ToString());
         }
         else
         {

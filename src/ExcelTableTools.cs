@@ -39,7 +39,7 @@ public class ExcelTableTools
             }
             else
             {
-                info.SetValue(obj, (int)0, null);
+                info.SetValue(obj, 0, null);
             }
         }
         else if (info.PropertyType == typeof(float))
@@ -50,7 +50,7 @@ public class ExcelTableTools
             }
             else
             {
-                info.SetValue(obj, (float)0, null);
+                info.SetValue(obj, 0f, null);
             }
         }
         else if (info.PropertyType == typeof(bool))
@@ -63,7 +63,7 @@ public class ExcelTableTools
             }
             else
             {
-                info.SetValue(obj, (bool)false, null);
+                info.SetValue(obj, false, null);
             }
         }
         else if (info.PropertyType == typeof(short))

@@ -60,10 +60,8 @@ public class TiledMapTouchHelper
             if (Input.touchCount > 0)
             {
                 Touch touch = Input.GetTouch(0);
-                Vector3 mousePos = touch.position;
-                TouchPhase phase = touch.phase;
 
-                if (phase == TouchPhase.Began)
+                if (touch.phase == TouchPhase.Began)
                 {
                     CheckClickedTiled();
                 }
