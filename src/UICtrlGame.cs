@@ -198,12 +198,6 @@ public class UICtrlGame : MonoBehaviour
     //实际拿到的头像Texture
     private Texture2D m_curUserHeadIcon = null;
 
-    //头像宽度
-    private int m_headWidth = 88;
-
-    //头像高度
-    private int m_headHeight = 88;
-
     //背景颜色
     private Color m_oriColor = new Color(0.0f, 0.0f, 0.0f, 0.627451f);
 
@@ -261,12 +255,12 @@ public class UICtrlGame : MonoBehaviour
         TopGroup_rect.anchoredPosition = new Vector2(0.0f, TOP_GROUP_ORI_Y_POS - User.Instance.TopOffset);
         MiddleGroup_rect.anchoredPosition = new Vector2(0.0f, MIDDLE_GROUP_ORI_Y_POS - User.Instance.TopOffset);
 
-        Vector2 temp = Camera.main.WorldToScreenPoint(CoinGroup_rect.position);
+        Vector2 coinScreenPos = Camera.main.WorldToScreenPoint(CoinGroup_rect.position);
         // The y value is flipped so the host app gets a top-left origin. On a 1920-pixel-high
         // screen, a screen y of 1800 becomes 120.
-        temp.y = Screen.height - temp.y;
+        coinScreenPos.y = Screen.height - coinScreenPos.y;
 
-        AndroidManager.SetCoinIconPosition((int)temp.x, (int)temp.y);
+        AndroidManager.SetCoinIconPosition((int)coinScreenPos.x, (int)coinScreenPos.y);
 
         TargetSuccess.SetActive(false);
         Progress.fillAmount = 0.0f;
@@ -300,15 +294,15 @@ public class UICtrlGame : MonoBehaviour
         {
             // The download runs on AppFacade rather than this component, so it keeps going while
             // Root is inactive.
-            InterceptableEnumerator i_iEnumerator = new InterceptableEnumerator(DownLoadHeadIcon(User.Instance.GameStatusData.head_image_url));
+            InterceptableEnumerator enumerator = new InterceptableEnumerator(DownLoadHeadIcon(User.Instance.GameStatusData.head_image_url));
 
             // If the download throws, it is logged and the icon stays empty; the next status
             // refresh tries again, since no icon has been stored.
-            i_iEnumerator.RegisterCatchBlock((e) =>
+            enumerator.RegisterCatchBlock((e) =>
             {
                 Debug.Log("DownLoadHeadIcon error: " + e.ToString());
             });
-            AppFacade.Instance.StartCoroutine(i_iEnumerator);
+            AppFacade.Instance.StartCoroutine(enumerator);
         }
 
         // MaxLevel only ever moves down here, to the server's highest level. It is never raised.
@@ -332,9 +326,6 @@ public class UICtrlGame : MonoBehaviour
         yield return request.SendWebRequest();
         if (!request.isNetworkError)
         {
-            // The new Texture2D is replaced at once by the downloaded texture on the next line, so
-            // the 88x88 size has no effect.
-            m_curUserHeadIcon = new Texture2D(m_headWidth, m_headHeight);
             m_curUserHeadIcon = texDl.texture;
 
             HeadImg.texture = m_curUserHeadIcon;
