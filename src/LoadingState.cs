@@ -15,7 +15,7 @@ public class LoadingState
         AppFacade.Instance.StartCoroutine(InitLoading());
     }
 
-    private void OnReenter()
+    private void OnExit()
     {
         Debug.Log("unity:endLoading:----->>>");
         //切换到游戏状态
@@ -52,6 +52,6 @@ public class LoadingState
 
         AndroidManager.LoadingFinished();
 
-        OnReenter();
+        OnExit();
     }
 }

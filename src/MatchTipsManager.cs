@@ -28,7 +28,7 @@ public class MatchTipsManager
 
     private List<int> m_Cols = new List<int>();
 
-    private float m_TmpTime;//临时时间
+    private float m_IdleTime;
     private bool m_IsStart;
     public MatchTipsManager()
     {
@@ -39,7 +39,7 @@ public class MatchTipsManager
 	public void Start()
 	{
         m_IsStart = true;
-        m_TmpTime = 0f;
+        m_IdleTime = 0f;
         m_TipsBlockers.Clear();
         m_Cols.Clear();
     }
@@ -62,7 +62,7 @@ public class MatchTipsManager
         {
             Stop();
         }
-        if(m_TmpTime >= TIPS_TIME)
+        if(m_IdleTime >= TIPS_TIME)
         {
             // Stopped before searching, so the hint plays at most once per Start, even when no
             // group is found.
@@ -92,7 +92,7 @@ public class MatchTipsManager
         }
         else
         {
-            m_TmpTime += Time.deltaTime;
+            m_IdleTime += Time.deltaTime;
         }
 
     }
