@@ -134,7 +134,7 @@ public class LevelManager
         get { return m_FlyRedPacketEnd; }
     }
 
-    //top2：删除的一块，左右相连，按列保存
+    //删除的一块，左右相连，按列保存
     private Dictionary<int, List<Blocker>> m_colsGroup = new Dictionary<int, List<Blocker>>();
     private List<int> m_keys = new List<int>();
 
@@ -635,7 +635,7 @@ public class LevelManager
         AppFacade.Instance.SwitchState(ENState.enGamePlay);
     }
 
-    //top2:排序，先a列从下到上，再a列左到右
+    //排序，先a列从下到上，再a列左到右
     private void Sort()
     {
         m_keys.Clear();

@@ -7,13 +7,13 @@ using UnityEngine.UI;
 /// </summary>
 public class UICtrlReconnection : MonoBehaviour {
 
-    //Leaveout:提示继续还是重新开始的UI界面
+    //提示继续还是重新开始的UI界面
     public GameObject Root;
-    //Describecontents:描述内容Text
+    //描述内容Text
     public Text DescribeTxt;
-    //Startagain:重新开始按钮
+    //重新开始按钮
     public Button RestartBtn;
-    //Continuetobutton:继续按钮
+    //继续按钮
     public Button ContinueBtn;
 
     void Awake()
