@@ -15,16 +15,16 @@ public class CameraAdapter : MonoBehaviour
         float screenWidth = Screen.width;
         float screenHeight = Screen.height;
 
-        float select_ratio = screenWidth / screenHeight;
-        if (MapCamera.orthographicSize * 2 * select_ratio < BaseWidth)
+        float screenRatio = screenWidth / screenHeight;
+        if (MapCamera.orthographicSize * 2 * screenRatio < BaseWidth)
         {
             float orthographicSize = MapCamera.orthographicSize;
-            float cutOut = orthographicSize;
+            float oldSize = orthographicSize;
             // Example: at 1080x2400 the ratio is 0.45, so the size becomes 5.4/0.45 = 12; starting
             // from 9.6, OffsetY is 2.4.
-            orthographicSize = ((BaseWidth / 2) / select_ratio);
+            orthographicSize = ((BaseWidth / 2) / screenRatio);
             MapCamera.orthographicSize = orthographicSize;
-            OffsetY = orthographicSize - cutOut;
+            OffsetY = orthographicSize - oldSize;
 
         }
     }
