@@ -102,7 +102,7 @@ public class FSDestroyBlockers : FSBase
         }
 
         AndroidManager.ClickDisappear(count);
-        EventDispatcher.Notify(GlobalEventsName.Events_DestroyBlokcer);
+        EventDispatcher.Notify(GlobalEventsName.Events_DestroyBlocker);
         // Called last, so the hint, sound and host notice go out before the next state begins.
         base.Finish();
     }

@@ -78,7 +78,7 @@ public class FallingAnimation
 
     private void TryFallingNext()
     {
-        Tiled nextTiled = m_DestTiled.Nextiled;
+        Tiled nextTiled = m_DestTiled.NextTiled;
         // 1.横移
         if (m_IsMoveCol)
         {

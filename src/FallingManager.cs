@@ -30,7 +30,7 @@ public class FallingManager
     private List<int> m_EmptyCols = new List<int>();
     private List<FallingAnimation> m_FallingAnimas = new List<FallingAnimation>();
     private List<FallingAnimation> m_FinishQueue = new List<FallingAnimation>();
-    private bool m_IsSatrt;
+    private bool m_IsStart;
     /// <summary>
     /// Number of columns to shift left in the current horizontal pass; also passed to each
     /// animation.
@@ -55,7 +55,7 @@ public class FallingManager
     public void OnStart(FSBase fsState)
     {
         m_FSState = fsState;
-        m_IsSatrt = true;
+        m_IsStart = true;
         m_MoveTimes = 0;
         TriggerFalling();
     }
@@ -169,7 +169,7 @@ public class FallingManager
 
     public void Tick()
     {
-        if(!m_IsSatrt)
+        if(!m_IsStart)
         {
             return;
         }
@@ -197,7 +197,7 @@ public class FallingManager
         // started.
         if (m_FallingAnimas.Count == 0 && !CheckHorizontalFalling())
         {
-            m_IsSatrt = false;
+            m_IsStart = false;
             m_FSState.Finish();
         }
     }

@@ -15,7 +15,7 @@ public class GlobalEventsName
     public static string Events_StartLoading = "Events_StartLoading";
     public static string Events_EndLoading = "Events_EndLoading";
 
-    public static string Events_DestroyBlokcer = "Events_DestroyBlokcer";
+    public static string Events_DestroyBlocker = "Events_DestroyBlocker";
 
     /// <summary>
     /// The value differs from the field name, so senders and listeners must use this field rather

@@ -722,7 +722,7 @@ public class LevelManager
     /// <summary>
     /// 生成一个红包
     /// </summary>
-    public void OnCheckCreateRedBacket(bool needGuid)
+    public void OnCheckCreateRedPacket(bool needGuide)
     {
         // Only one red packet at a time: no new one appears until the current one has been tapped.
         if (m_RedPacketBlocker != null)
@@ -742,7 +742,7 @@ public class LevelManager
         m_RedPacketBlocker = m_AllBlockers[index];
         m_RedPacketBlocker.CreateRedPacket();
         // The guide is skipped during a reconnection, as reported by FSManager.
-        if (needGuid && !FSManager.Instance.IsReconnection)
+        if (needGuide && !FSManager.Instance.IsReconnection)
         {
             EventDispatcher.Notify(GlobalEventsName.Events_ShowGuide, new object[] { m_RedPacketBlocker, false });
             EventDispatcher.Notify(GlobalEventsName.Events_ShowGuideBG, m_RedPacketBlocker);

@@ -147,11 +147,11 @@ public class ResourcePool
         }
         else
         {
-            AppFacade.Instance.StartCoroutine(DelayRecyle(list, obj, delay));
+            AppFacade.Instance.StartCoroutine(DelayRecycle(list, obj, delay));
         }
     }
 
-    private System.Collections.IEnumerator DelayRecyle(List<GameObject> list, GameObject obj, float delay)
+    private System.Collections.IEnumerator DelayRecycle(List<GameObject> list, GameObject obj, float delay)
     {
         yield return new WaitForSeconds(delay);
         list.Add(obj);

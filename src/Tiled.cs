@@ -62,7 +62,7 @@ public class Tiled
     /// <summary>
     /// 格子下面的格子
     /// </summary>
-    public Tiled Nextiled
+    public Tiled NextTiled
     {
         get { return m_TiledMap.GetTiled(m_Row + 1, m_Col); }
     }

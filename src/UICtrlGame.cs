@@ -235,7 +235,7 @@ public class UICtrlGame : MonoBehaviour
         EventDispatcher.AddListener(GlobalEventsName.Events_QuitGame, this, "OnQuitGame");
         EventDispatcher.AddListener(GlobalEventsName.Events_ShowGuide, this, "ShowGuide");
         EventDispatcher.AddListener(GlobalEventsName.Events_CloseGuide, this, "CloseGuide");
-        EventDispatcher.AddListener(GlobalEventsName.Events_DestroyBlokcer, this, "OnBlockerDestroy");
+        EventDispatcher.AddListener(GlobalEventsName.Events_DestroyBlocker, this, "OnBlockerDestroy");
 
 
         EventDispatcher.AddListener(GlobalEventsName.Events_Receive_ShowFloatTreasureBox, this, "ShowFloatTreasureBox");
@@ -606,7 +606,7 @@ public class UICtrlGame : MonoBehaviour
         EventDispatcher.RemoveListener(GlobalEventsName.Events_QuitGame, this, "OnQuitGame");
         EventDispatcher.RemoveListener(GlobalEventsName.Events_ShowGuide, this, "ShowGuide");
         EventDispatcher.RemoveListener(GlobalEventsName.Events_CloseGuide, this, "CloseGuide");
-        EventDispatcher.RemoveListener(GlobalEventsName.Events_DestroyBlokcer, this, "OnBlockerDestroy");
+        EventDispatcher.RemoveListener(GlobalEventsName.Events_DestroyBlocker, this, "OnBlockerDestroy");
 
         EventDispatcher.RemoveListener(GlobalEventsName.Events_Receive_ShowFloatTreasureBox, this, "ShowFloatTreasureBox");
         EventDispatcher.RemoveListener(GlobalEventsName.Events_Receive_RefreshCoinValue, this, "RefreshCoinValue");

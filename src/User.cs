@@ -255,7 +255,7 @@ public class User
 
         // Calls LevelManager directly instead of raising an event, so LevelManager.Instance must
         // exist by this time.
-        LevelManager.Instance.OnCheckCreateRedBacket(m_ShowCashRedPacketPropData.is_need_guide);
+        LevelManager.Instance.OnCheckCreateRedPacket(m_ShowCashRedPacketPropData.is_need_guide);
     }
 
     #endregion
