@@ -27,11 +27,7 @@ public class GlobalEventsName
     public static string Events_Receive_CashRedPacket = "Events_Receive_CashRedPacket";
     public static string Events_Receive_ShowCashRedPacketProp = "Events_Receive_ShowCashRedPacketProp";
     public static string Events_Receive_RefreshCoinValue = "Events_Receive_RefreshCoinValue";
-    /// <summary>
-    /// The value is identical in text to no other key here, but it does not match the field name,
-    /// so use only the field.
-    /// </summary>
-    public static string Events_Receive_NewUserWelfare = "Events_Receive_ReceiveGameStatus";
+    public static string Events_Receive_NewUserWelfare = "Events_Receive_NewUserWelfare";
     public static string Events_Receive_RemoveNewUserWelfare = "Events_Receive_RemoveNewUserWelfare";
     public static string Events_Receive_ShowFloatTreasureBox = "Events_Receive_ShowFloatTreasureBox";
     public static string Events_Receive_GameStatusFailure = "Events_Receive_GameStatusFailure";
